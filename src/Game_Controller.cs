@@ -300,7 +300,9 @@ public class Game_Controller : MonoBehaviour
     void New_Game()
     {
         // Reloading the scene resets every field to its inspector value, so no manual reset is
-        // needed.
+        // needed. Time.timeScale is not part of the scene: a match that ended while the bank's
+        // notice paused time would start the next one frozen, so it is set back first.
+        UnPause_Game();
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 
@@ -733,8 +735,10 @@ public class Game_Controller : MonoBehaviour
                 }
                 else
                 {
-                    stage = GameStage.PLAYERTURN;
-                    Player_Turn();
+                    // Under the goal once the debt is paid: the turn passes on as usual, and the
+                    // opponent's turn waits for the notice's OK.
+                    stage = GameStage.ENEMYTURN;
+                    Enemy_Turn();
                 }
 
             }
