@@ -22,8 +22,6 @@ public static class Game_Scene
     }
 
     public static Game_Controller Controller;
-    public static Audio_Manager Audio;
-    public static AudioSource Music;
     public static Dictionary<string, Control> Controls;
 
     /// <summary>The program's start: loads the scene, so that Start runs.</summary>
@@ -65,9 +63,8 @@ public static class Game_Scene
         Controls = new Dictionary<string, Control>();
 
         AudioSource[] sounds = { Make<AudioSource>("Click"), Make<AudioSource>("Shuffle"), Make<AudioSource>("Coins"), Make<AudioSource>("Deal") };
-        Audio = Make<Audio_Manager>("Audio_Manager");
-        Audio.sounds = sounds;
-        Music = Make<AudioSource>("Music");
+        Make<Audio_Manager>("Audio_Manager").sounds = sounds;
+        AudioSource music = Make<AudioSource>("Music");
 
         Game_Controller c = Make<Game_Controller>("Game_Controller");
         Controller = c;
@@ -186,7 +183,7 @@ public static class Game_Scene
                 sound.volume = value;
             }
         });
-        c.Music_Slider.onValueChanged.AddPersistentListener(value => Music.volume = value);
+        c.Music_Slider.onValueChanged.AddPersistentListener(value => music.volume = value);
 
         Add("invest", c.Invest_Btn, null);
         Add("loan", c.Loan_Btn, null, c.Loan_Button);

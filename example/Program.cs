@@ -32,7 +32,7 @@ public static class Program
 
     static string Shown(TMPro.TextMeshProUGUI text)
     {
-        return text.text.Replace("\n", "").Replace("  ", " ");
+        return text.text.Replace("\n", "");
     }
 
     static string Sprite_Of(Button button)

@@ -124,9 +124,9 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
 
         /// <summary>Scaled game time since the program started.</summary>
-        public static float time;
+        internal static float time;
 
-        public static string scene_name;
+        internal static string scene_name;
 
         /// <summary>Builds the named scene; the start sets it, as the build settings would.</summary>
         public static Action<string> Build_Scene;
