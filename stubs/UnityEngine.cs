@@ -129,7 +129,7 @@ namespace UnityEngine
         internal static string scene_name;
 
         /// <summary>Builds the named scene; the start sets it, as the build settings would.</summary>
-        public static Action<string> Build_Scene;
+        static Action<string> Build_Scene;
 
         /// <summary>A program start: time runs from zero, unpaused, and the scene is loaded.</summary>
         public static void Boot(string scene, Action<string> build_scene)
@@ -141,7 +141,7 @@ namespace UnityEngine
         }
 
         /// <summary>Ends the current scene with its coroutines, builds the named one and starts it.</summary>
-        public static void Load(string scene)
+        internal static void Load(string scene)
         {
             objects.Clear();
             coroutines.Clear();
