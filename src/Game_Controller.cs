@@ -570,6 +570,10 @@ public class Game_Controller : MonoBehaviour
         }
         else
         {
+            // One card a stake: the deck stays disabled until the next player turn, so a second
+            // press before the results window can neither deal again nor draw from an empty deck.
+            Deck_Btn.interactable = false;
+
             // Cards are drawn from the end of the list and removed there after scoring.
             string card_val = deck[deck.Count - 1];
 

@@ -130,6 +130,19 @@ public class Game_Tests : IDisposable
     }
 
     [Fact]
+    public void A_second_press_before_the_results_deals_no_card()
+    {
+        Player_Turn();
+        Do("invest", "confirm");
+        int cards = c.card_count;
+        // The first press; its results window is still half a second away.
+        c.Deck_Btn.onClick.Invoke();
+        Assert.False(Game_Scene.Command("deck"));
+        Engine.Run();
+        Assert.Equal((cards - 1, "Results"), (c.card_count, c.WindowHeader.text));
+    }
+
+    [Fact]
     public void A_loan_is_taken_and_returned()
     {
         Player_Turn();
