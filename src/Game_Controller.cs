@@ -599,7 +599,7 @@ public class Game_Controller : MonoBehaviour
                 {
                     // A "0" card returns the stake only, so Win equals the stake.
                     Win = p_investment;
-                    WindowResults.text = Window_Text[13] + p_investment.ToString(); ;
+                    WindowResults.text = Window_Text[13] + p_investment.ToString();
 
                     WindowHint.text = Window_Text[16];
                 }
@@ -607,7 +607,7 @@ public class Game_Controller : MonoBehaviour
                 else if (stage == GameStage.ENEMYTURN)
                 {
                     Win = o_investment;
-                    WindowResults.text = Window_Text[13] + o_investment.ToString(); ;
+                    WindowResults.text = Window_Text[13] + o_investment.ToString();
 
                     WindowHint.text = Window_Text[20];
                 }
@@ -1008,7 +1008,7 @@ public class Game_Controller : MonoBehaviour
         // The int overload of Random.Range excludes its upper bound, and o_total / 20 is integer
         // division. With 250 this picks 1..11, giving a stake of 10 to 110, always under half the
         // total.
-        o_investment = Random.Range(1, Mathf.FloorToInt(o_total / 20)) * 10; ;
+        o_investment = Random.Range(1, Mathf.FloorToInt(o_total / 20)) * 10;
         o_total -= o_investment;
         IndicatorTextUpdate();
 
