@@ -687,7 +687,7 @@ public class Game_Controller : MonoBehaviour
         }    
     }
 
-    IEnumerator Card_Deal_Delay(GameObject x)
+    IEnumerator Card_Deal_Delay(GameObject card)
     {
         // Hides the previous face before the delay, so two faces are never visible together.
         if (Current_Card != null)
@@ -696,10 +696,10 @@ public class Game_Controller : MonoBehaviour
         }
         
         yield return new WaitForSeconds(0.2f);
-        x.SetActive(true);
+        card.SetActive(true);
 
         // Remembered so the next deal or deck refill can hide it.
-        Current_Card = x;
+        Current_Card = card;
     }
 
     // Switching turns + screen updates
